@@ -246,11 +246,12 @@ public class GameTests : IDisposable
     [Fact]
     public void BPutsABallOnTheTeeOnceTheFlowIsComputed()
     {
-        Play("name " + Write("2 2", new[] { "0 0", "2 3" }, new[] { "1 1", "1 1" }), "return", "b", "wait 2");
+        // Sloped, so that the arrows show beneath the ball.
+        Play("name " + Write("2 2", new[] { "0 0", "2 3" }, new[] { "1 2", "1 1" }), "return", "b", "wait 2");
         Assert.Null(Ball());
 
         player.game.shotCount = 4;
-        string[] shown = Lines(Play("f", "b", "show"));
+        string[] shown = Lines(Play("f", "v b", "show"));
 
         Assert.Equal("Shots: 0", shown[2]);
         Assert.Equal("Ball 1.50 1.50 1.00 1.00 1.00 1.00 0.00", shown.Last());
@@ -319,6 +320,17 @@ public class GameTests : IDisposable
 
         Assert.Null(Ball());
         Assert.Equal("Shots: 1", shown[2]);
+    }
+
+    [Fact]
+    public void TheTeeSlowsTheBall()
+    {
+        Strip("0 2", "1 1");
+        Putt(3);
+        Play("wait 5");
+
+        // Five frames on the tee, each taking 0.3 of the speed for 0.02 s.
+        Assert.Equal(3 * MathF.Pow(0.994f, 5), Ball().Velocity.x, 4);
     }
 
     [Fact]
