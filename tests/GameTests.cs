@@ -23,15 +23,23 @@ public class GameTests : IDisposable
     // Runs the typed lines and returns what they print.
     private string Play(params string[] lines)
     {
-        TextWriter console = Console.Out;
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
-        try
+        return Capture(() =>
         {
             foreach (string line in lines)
             {
                 player.Run(line);
             }
+        });
+    }
+
+    private static string Capture(Action action)
+    {
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            action();
         }
         finally
         {
@@ -196,20 +204,9 @@ public class GameTests : IDisposable
     [Fact]
     public void EscapeQuits()
     {
-        TextWriter console = Console.Out;
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
         Console.SetIn(new StringReader("escape\nshow\n"));
-        try
-        {
-            Player.Main();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
 
-        Assert.Equal("", output.ToString());
+        Assert.Equal("", Capture(Player.Main));
     }
 
     [Fact]
