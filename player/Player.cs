@@ -120,18 +120,15 @@ public class Player
         Console.WriteLine(gridText.text);
         Console.WriteLine(shotText.text);
         Console.WriteLine(fileName.text);
-        foreach (GameObject obj in Scene.Objects.Where(obj => obj.GetComponent<Renderer>() != null)
-            .OrderBy(obj => obj.GetComponent<Renderer>().sortingOrder))
+        foreach (Renderer sprite in Scene.Objects.Select(obj => obj.GetComponent<Renderer>())
+            .Where(sprite => sprite != null && sprite.material.color.a > 0).OrderBy(sprite => sprite.sortingOrder))
         {
-            Color color = obj.GetComponent<Renderer>().material.color;
-            if (color.a > 0)
-            {
-                Quaternion rotation = obj.transform.rotation;
-                double angle = Math.Round(2 * Math.Atan2(rotation.z, rotation.w) * 180 / Math.PI, 2);
-                Console.WriteLine(obj.name + " " + Number(obj.transform.position.x) + " " + Number(obj.transform.position.y)
-                    + " " + Number(color.r) + " " + Number(color.g) + " " + Number(color.b) + " " + Number(color.a)
-                    + " " + Number((angle % 360 + 360) % 360));
-            }
+            Color color = sprite.material.color;
+            Quaternion rotation = sprite.transform.rotation;
+            double angle = Math.Round(2 * Math.Atan2(rotation.z, rotation.w) * 180 / Math.PI, 2);
+            Console.WriteLine(sprite.gameObject.name + " " + Number(sprite.transform.position.x) + " " + Number(sprite.transform.position.y)
+                + " " + Number(color.r) + " " + Number(color.g) + " " + Number(color.b) + " " + Number(color.a)
+                + " " + Number((angle % 360 + 360) % 360));
         }
     }
 
