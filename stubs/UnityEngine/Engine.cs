@@ -34,14 +34,15 @@ namespace UnityEngine
             keys.Add(key);
         }
 
+        // Held only in the frame it is pressed, so held and down are the same.
         public static bool GetKey(KeyCode key)
         {
-            return keys.Contains(keyNames[(int)key]);
+            return GetKeyDown(key);
         }
 
         public static bool GetKeyDown(KeyCode key)
         {
-            return keys.Contains(keyNames[(int)key]);
+            return GetKeyDown(keyNames[(int)key]);
         }
 
         public static bool GetKeyDown(string name)
@@ -137,19 +138,21 @@ namespace UnityEngine
 
         public static void RunFrame()
         {
-            foreach (MonoBehaviour script in Scripts())
+            // Scripts added during the frame start in the next one.
+            List<MonoBehaviour> scripts = objects.SelectMany(obj => obj.components.OfType<MonoBehaviour>()).ToList();
+            foreach (MonoBehaviour script in scripts)
             {
                 if (started.Add(script))
                 {
                     Call(script, "Start");
                 }
             }
-            foreach (MonoBehaviour script in Scripts().Where(started.Contains))
+            foreach (MonoBehaviour script in scripts)
             {
                 Call(script, "FixedUpdate");
             }
             SendMouseMessages();
-            foreach (MonoBehaviour script in Scripts().Where(started.Contains))
+            foreach (MonoBehaviour script in scripts)
             {
                 Call(script, "Update");
             }
@@ -159,11 +162,6 @@ namespace UnityEngine
             }
             destroyed.Clear();
             Input.keys.Clear();
-        }
-
-        static List<MonoBehaviour> Scripts()
-        {
-            return objects.SelectMany(obj => obj.components.OfType<MonoBehaviour>()).ToList();
         }
 
         // An exception thrown by a script is logged and the frame goes on.
