@@ -91,7 +91,7 @@ public class FlowGrid : MonoBehaviour
     {
         // File layout: one line "X Y", then X lines of types, then X lines of costs, each line
         // holding Y space-separated values in y order.
-        StreamWriter writer = new StreamWriter(filename + ".txt");
+        using StreamWriter writer = new StreamWriter(filename + ".txt");
         string line = gridXSize.ToString() + " " + gridYSize.ToString(); // Save gridsize before we get into the members of the grid
         writer.WriteLine(line);
         for(int i = 0; i < gridXSize; i++) // writes a line for the cell type for those specific cells
@@ -125,7 +125,7 @@ public class FlowGrid : MonoBehaviour
         // Reads the format written by Save; sizes from the file replace the ones given by
         // GameInfo.
         cells = new List<List<GameObject>>();
-        StreamReader reader = new StreamReader(filename + ".txt");
+        using StreamReader reader = new StreamReader(filename + ".txt");
         string[] splitLine = reader.ReadLine().Split(' ');
         gridXSize = int.Parse(splitLine[0]);
         gridYSize = int.Parse(splitLine[1]);

@@ -202,6 +202,22 @@ public class GameTests : IDisposable
     }
 
     [Fact]
+    public void ReturnClosesTheCourseFileWhenSavingOrLoadingFails()
+    {
+        // Saving in the frame the grid is made, before its cells are built.
+        string saved = Path.Combine(folder, "saved");
+        Play("name " + saved, "g return");
+        // Loading a course whose lines stop after the first row of types.
+        player = new Player();
+        string course = Write("2 2", new[] { "0 0" }, new string[0]);
+        Play("name " + course, "return");
+
+        // A file that is still held open can't be opened for sole use.
+        new FileStream(saved + ".txt", FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+        new FileStream(course + ".txt", FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+    }
+
+    [Fact]
     public void EscapeQuits()
     {
         Console.SetIn(new StringReader("escape\nshow\n"));
