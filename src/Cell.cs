@@ -111,34 +111,34 @@ public class Cell : MonoBehaviour
                 switch (baseCost) 
                 {
                     case 1: // full green for the least costly fairway cells
-                        theColor.g = (float)1.0f;       
+                        theColor.g = 1.0f;       
                         break;
                     case 2: // the color becomes darker on each higher cost
-                        theColor.g = (float)0.92156863137f;
+                        theColor.g = 0.92156863137f;
                         break;
                     case 3:
-                        theColor.g = (float)0.84313725490f;
+                        theColor.g = 0.84313725490f;
                         break;
                     case 4:
-                        theColor.g = (float)0.76470588235f;
+                        theColor.g = 0.76470588235f;
                         break;
                     case 5:
-                        theColor.g = (float)0.68627450980f;
+                        theColor.g = 0.68627450980f;
                         break;
                     case 6:
-                        theColor.g = (float)0.60784313725f;
+                        theColor.g = 0.60784313725f;
                         break;
                     case 7:
-                        theColor.g = (float)0.52941176470f;
+                        theColor.g = 0.52941176470f;
                         break;
                     case 8:
-                        theColor.g = (float)0.45098039215f;
+                        theColor.g = 0.45098039215f;
                         break;
                     case 9:
-                        theColor.g = (float)0.37254901960f;
+                        theColor.g = 0.37254901960f;
                         break;
                     case 10:
-                        theColor.g = (float)0.29411764705f;
+                        theColor.g = 0.29411764705f;
                         break;
                 }
                 break;
@@ -158,44 +158,44 @@ public class Cell : MonoBehaviour
                 switch (baseCost)
                 {
                     case 1:
-                        theColor.r = (float)1.0f;
-                        theColor.g = (float)1.0f;
+                        theColor.r = 1.0f;
+                        theColor.g = 1.0f;
                         break;
                     case 2:
-                        theColor.r = (float)0.96078431372f;
-                        theColor.g = (float)0.96078431372f;
+                        theColor.r = 0.96078431372f;
+                        theColor.g = 0.96078431372f;
                         break;
                     case 3:
-                        theColor.r = (float)0.92156862745f;
-                        theColor.g = (float)0.92156862745f;
+                        theColor.r = 0.92156862745f;
+                        theColor.g = 0.92156862745f;
                         break;
                     case 4:
-                        theColor.r = (float)0.88235294117f;
-                        theColor.g = (float)0.88235294117f;
+                        theColor.r = 0.88235294117f;
+                        theColor.g = 0.88235294117f;
                         break;
                     case 5:
-                        theColor.r = (float)0.84313725490f;
-                        theColor.g = (float)0.84313725490f;
+                        theColor.r = 0.84313725490f;
+                        theColor.g = 0.84313725490f;
                         break;
                     case 6:
-                        theColor.r = (float)0.80392156862f;
-                        theColor.g = (float)0.80392156862f;
+                        theColor.r = 0.80392156862f;
+                        theColor.g = 0.80392156862f;
                         break;
                     case 7:
-                        theColor.r = (float)0.76470588235f;
-                        theColor.g = (float)0.76470588235f;
+                        theColor.r = 0.76470588235f;
+                        theColor.g = 0.76470588235f;
                         break;
                     case 8:
-                        theColor.r = (float)0.72549019607f;
-                        theColor.g = (float)0.72549019607f;
+                        theColor.r = 0.72549019607f;
+                        theColor.g = 0.72549019607f;
                         break;
                     case 9:
-                        theColor.r = (float)0.68627450980f;
-                        theColor.g = (float)0.68627450980f;
+                        theColor.r = 0.68627450980f;
+                        theColor.g = 0.68627450980f;
                         break;
                     case 10:
-                        theColor.r = (float)0.64705882352f;
-                        theColor.g = (float)0.64705882352f;
+                        theColor.r = 0.64705882352f;
+                        theColor.g = 0.64705882352f;
                         break;
                 }
                 break;
@@ -207,34 +207,34 @@ public class Cell : MonoBehaviour
                 {
                     
                     case 1:
-                        theColor.b = (float)1.0f;
+                        theColor.b = 1.0f;
                         break;
                     case 2:
-                        theColor.b = (float)0.92156862745f;
+                        theColor.b = 0.92156862745f;
                         break;
                     case 3:
-                        theColor.b = (float)0.84313725490f;
+                        theColor.b = 0.84313725490f;
                         break;
                     case 4:
-                        theColor.b = (float)0.76470588235f;
+                        theColor.b = 0.76470588235f;
                         break;
                     case 5:
-                        theColor.b = (float)0.68627450980f;
+                        theColor.b = 0.68627450980f;
                         break;
                     case 6:
-                        theColor.b = (float)0.60784313725f;
+                        theColor.b = 0.60784313725f;
                         break;
                     case 7:
-                        theColor.b = (float)0.52941176470f;
+                        theColor.b = 0.52941176470f;
                         break;
                     case 8:
-                        theColor.b = (float)0.45098039215f;
+                        theColor.b = 0.45098039215f;
                         break;
                     case 9:
-                        theColor.b = (float)0.37254901960f;
+                        theColor.b = 0.37254901960f;
                         break;
                     case 10:
-                        theColor.b = (float)0.29411764705f;
+                        theColor.b = 0.29411764705f;
                         break;
                 }
                 break;
