@@ -102,7 +102,7 @@ public class Cell : MonoBehaviour
     public void Rerender(GameObject theObject)
     {
         // Start from black so any type or cost not listed below draws black.
-        Color theColor = new Color(0.0f, 0.0f, 0.0f); // base color stuff is for black
+        Color theColor = Color.black; // base color stuff is for black
         switch (type)
         {
             case 0: // Fairway
