@@ -8,7 +8,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// The game's jobs through the scene that player/ builds, driven by typed lines.
+/// The editor's and game's keyboard and mouse actions through the scene that player/ builds, driven by typed lines.
 /// </summary>
 public class GameTests : IDisposable
 {
